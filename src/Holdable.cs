@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class Holdable : MonoBehaviour
+{
+    private Transform _originalParent;
+
+    public RectTransform _holdable;
+
+    /// <summary>
+    /// Moves the held rect next to the holder and copies its anchors, position and size, so it
+    /// shows in the holder's place.
+    /// </summary>
+    public virtual void Hold(RectTransform holder)
+    {
+        // The original parent is remembered for Release. Holding twice without a release
+        // overwrites it with the first holder's parent.
+        _originalParent = _holdable.parent;
+        _holdable.SetParent(holder.parent);
+        _holdable.gameObject.SetActive(true);
+
+        //update rect
+        _holdable.anchorMin = holder.anchorMin;
+        _holdable.anchorMax = holder.anchorMax;
+        _holdable.anchoredPosition = holder.anchoredPosition;
+        _holdable.sizeDelta = holder.sizeDelta;
+
+    }
+
+    public virtual void Release()
+    {
+        _holdable.SetParent(_originalParent);
+        _holdable.gameObject.SetActive(false);
+    }
+}
