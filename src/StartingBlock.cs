@@ -75,6 +75,12 @@ public class StartingBlock : MonoBehaviour
         Invoke("ActivatePauseMenu", 1);
     }
 
+    public void ActivatePauseMenu()
+    {
+        // Pausing is possible only once the race runs; GameOver turns it off again.
+        FindObjectOfType<SetPause>().enabled = true;
+    }
+
     public void GetRidOfText()
     {
         starterText.text = "";
