@@ -74,7 +74,7 @@ namespace Example
                 size * 1.6f * Mathf.Cos(a) + (shape == 1 ? size * 0.3f * Mathf.Cos(2 * a) : 0),
                 0,
                 size * (shape == 2 ? 1.4f : 1f) * Mathf.Sin(a));
-            var checkpoints = Checkpoints(curve, 6, 10);
+            var checkpoints = Checkpoints(curve, 6, 1);
             var props = new[] { Prop("Tree", new Vector3(0, 0, 0)), Prop("Rock", new Vector3(size * 2.2f, 0, 0)) };
             var track = new TrackScriptableObject(name, biome, color, checkpoints, 5, 10, 0.5f, true, Sprite(name), props);
             track._leaderBoard = ScriptableObject.CreateInstance<SteamworksLeaderboardData>();
@@ -83,7 +83,8 @@ namespace Example
         }
 
         /// <summary>Checkpoints on a closed curve of the angle, each with its Bezier handle along
-        /// the curve (a third of the way to the next one) and a road as wide as width.</summary>
+        /// the curve (a third of the way to the next one) and a right vector of the given length,
+        /// which scales the road's width.</summary>
         public static BezierPoint[] Checkpoints(Func<float, Vector3> curve, int count, float width)
         {
             var points = new BezierPoint[count];

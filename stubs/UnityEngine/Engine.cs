@@ -253,7 +253,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (field.IsNotSerialized || field.IsInitOnly || (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null) || field.GetValue(target) != null)
+                    if ((field.Attributes & FieldAttributes.NotSerialized) != 0 || field.IsInitOnly || (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null) || field.GetValue(target) != null)
                         continue;
                     Type type = field.FieldType;
                     object value = null;
@@ -263,7 +263,7 @@ namespace UnityEngine
                         value = Array.CreateInstance(type.GetElementType(), 0);
                     else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
                         value = Activator.CreateInstance(type);
-                    else if (type.IsClass && !type.IsAbstract && !type.IsGenericType && type.IsSerializable
+                    else if (type.IsClass && !type.IsAbstract && !type.IsGenericType && (type.Attributes & TypeAttributes.Serializable) != 0
                              && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)
                              && type.GetConstructor(Type.EmptyTypes) != null)
                         value = Activator.CreateInstance(type);
@@ -336,6 +336,10 @@ namespace UnityEngine
             {
                 foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
+                    // Unity never copies a readonly field: the copy keeps its own (a renderer's
+                    // property block, a source's one-shots), not the original's.
+                    if (field.IsInitOnly)
+                        continue;
                     object value = field.GetValue(from);
                     if (value is Object o && map.TryGetValue(o, out Object mapped))
                         value = mapped;
