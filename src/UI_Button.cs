@@ -74,9 +74,9 @@ public class UI_Button : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
             // Events fire only on a real change; setting the same value twice raises nothing.
             if (isSelected != value)
             {
+                isSelected = value;
                 if (value) { OnSelected.Invoke(this); }
                 else { OnDeselected.Invoke(this); }
-                isSelected = value;
             }
         }
     } // get/set for isSelected that triggers event
