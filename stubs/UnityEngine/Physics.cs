@@ -1,6 +1,7 @@
-// Stand-in for UnityEngine's physics: rigidbodies integrate their forces and torques each fixed
-// step (no gravity, no collision response), colliders are their world bounds, and
-// OnCollisionEnter reaches both sides when a moving body's bounds start to overlap another's.
+// Stand-in for UnityEngine's physics: rigidbodies integrate their forces, torques and gravity
+// each fixed step, colliders are their world bounds, a static collider holds up a body resting
+// on it (the only collision response), and OnCollisionEnter reaches both sides when a moving
+// body's bounds start to overlap another's.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -52,6 +53,7 @@ namespace UnityEngine
         public float drag { get; set; }
         public float angularDrag { get; set; } = 0.05f;
         public float maxAngularVelocity { get; set; } = 7;
+        public bool useGravity { get; set; } = true;
 
         public void AddForce(Vector3 force) { m_Force += force; }
         public void AddTorque(Vector3 torque) { m_Torque += torque; }
@@ -75,6 +77,8 @@ namespace UnityEngine
     {
         internal static readonly HashSet<(Collider, Collider)> s_Contacts = new HashSet<(Collider, Collider)>();
 
+        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+
         /// <summary>Enabled colliders on the mask's layers whose bounds, grown by the radius, hold the point.</summary>
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
         {
@@ -97,10 +101,21 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             Rigidbody[] bodies = Object.FindObjectsOfType<Rigidbody>();
+            Collider[] colliders = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToArray();
+            Bounds[] statics = colliders.Where(c => c.GetComponent<Rigidbody>() == null).Select(c => c.bounds).ToArray();
+            foreach (Rigidbody body in bodies.Where(b => !b.isKinematic && b.useGravity))
+            {
+                // A body whose collider touches a static collider rests on it: its fall stops.
+                // Otherwise gravity pulls it down.
+                bool resting = body.GetComponents<Collider>().Any(mine => mine.enabled && statics.Any(s => Overlap(mine.bounds, s)));
+                if (!resting)
+                    body.m_Force += gravity * body.mass;
+                else if (body.velocity.y < 0)
+                    body.velocity = new Vector3(body.velocity.x, 0, body.velocity.z);
+            }
             foreach (Rigidbody body in bodies)
                 body.Integrate(dt);
 
-            Collider[] colliders = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToArray();
             var contacts = new HashSet<(Collider, Collider)>();
             foreach (Rigidbody body in bodies.Where(b => !b.isKinematic))
                 foreach (Collider mine in body.GetComponents<Collider>().Where(c => c.enabled))
