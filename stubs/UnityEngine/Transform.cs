@@ -66,11 +66,6 @@ namespace UnityEngine
             siblings.Insert(Mathf.Clamp(index, 0, siblings.Count), this);
         }
 
-        public int GetSiblingIndex()
-        {
-            return m_Parent != null ? m_Parent.m_Children.IndexOf(this) : 0;
-        }
-
         public void SetParent(Transform parent, bool worldPositionStays = true)
         {
             var before = Engine.ActiveStates(gameObject);
