@@ -76,7 +76,8 @@ namespace Example
                 size * (shape == 2 ? 1.4f : 1f) * Mathf.Sin(a));
             var checkpoints = Checkpoints(curve, 6, 1);
             var props = new[] { Prop("Tree", new Vector3(0, 0, 0)), Prop("Rock", new Vector3(size * 2.2f, 0, 0)) };
-            var track = new TrackScriptableObject(name, biome, color, checkpoints, 5, 10, 0.5f, true, Sprite(name), props);
+            // Unity names an asset after its file.
+            var track = new TrackScriptableObject(name, biome, color, checkpoints, 5, 10, 0.5f, true, Sprite(name), props) { name = name };
             track._leaderBoard = ScriptableObject.CreateInstance<SteamworksLeaderboardData>();
             track._leaderBoard.leaderboardName = name;
             return track;

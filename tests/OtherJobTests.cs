@@ -145,7 +145,7 @@ namespace Tests
             Assert.Equal("Desert", menu.SelectedWorldName);
             Assert.Equal("Cactus Bean", menu.SelectedTrackName);
             menu.StartSelectedTrack();
-            Assert.Contains("Start with track data " + desert._tracks[1], EngineHost.Log);
+            Assert.Contains("Start with track data Cactus Bean (TrackScriptableObject)", EngineHost.Log);
             EngineHost.Frame();
             Assert.Equal("Race", SceneManager.GetActiveScene().name);
         }
