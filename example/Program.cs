@@ -12,7 +12,7 @@ namespace Example
     /// <summary>
     /// The Unity player's part: sets up the engine stand-in, loads MainMenu and runs frames of
     /// 1/60 s, reading one command a line: a key to tap, "hold KEY", "release KEY",
-    /// "wait SECONDS" or "look". It ends at the end of input or when the game quits.
+    /// "wait SECONDS", "click NAME" or "look". It ends at the end of input or when the game quits.
     /// </summary>
     public static class Program
     {
@@ -39,8 +39,10 @@ namespace Example
                     EngineHost.Release(released);
                 else if (words.Length == 1 && TryKey(words[0], out KeyCode key))
                     EngineHost.Tap(key);
+                else if (words[0] == "click" && words.Length > 1 && EngineHost.Click(string.Join(" ", words.Skip(1))))
+                    continue;
                 else
-                    Console.WriteLine("? " + line + "  (a key such as Return, A, Escape, UpArrow; hold KEY; release KEY; wait SECONDS; look)");
+                    Console.WriteLine("? " + line + "  (a key such as Return, A, Escape, UpArrow; hold KEY; release KEY; wait SECONDS; click NAME; look)");
             }
             if (EngineHost.QuitRequested)
                 Console.WriteLine("== quit ==");

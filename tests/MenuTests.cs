@@ -200,7 +200,8 @@ namespace Tests
             LeaderboardControl control = LeaderboardControl._instance;
             Assert.Equal("Global", control._leaderboardFriendsGlobalText.text);
             Assert.Equal(new[] { "Nibbles" }, Names(control._leaderboardList));
-            control.ToggleGlobalLeaderboard();
+            // The mouse on the board's Friends/Global button.
+            Assert.True(EngineHost.Click("FriendsGlobal"));
             Assert.Equal("Friends", control._leaderboardFriendsGlobalText.text);
             Assert.Equal(1, PlayerPrefs.GetInt("LeaderboardGlobal"));
             Assert.Equal(new[] { "Nibbles", "Whiskers" }, Names(control._leaderboardList));

@@ -39,6 +39,18 @@ namespace UnityEngine
         /// <summary>Presses the key for one frame.</summary>
         public static void Tap(KeyCode key) { Press(key); Frame(); Release(key); }
 
+        /// <summary>A mouse click on the active object of that name, then a frame. False when
+        /// no active object has the name.</summary>
+        public static bool Click(string name)
+        {
+            GameObject target = GameObject.Find(name);
+            if (target == null)
+                return false;
+            EventSystems.EventSystem.Click(target);
+            Frame();
+            return true;
+        }
+
         public static void RegisterScene(string name, Action build) { Engine.s_Scenes[name] = build; }
 
         /// <summary>Loads a scene at once, as the player loads the first one.</summary>

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.EventSystems: the event system keeps the selected object and sends
-// OnSelect to it; its input-module part sends Cancel, Submit and moves to the selected object.
-// There is no mouse: pointer events come from the caller.
+// OnSelect to it; its input-module part sends Cancel, Submit and moves to the selected object,
+// and a host's mouse click (EngineHost.Click) to the clicked object.
 using System.Linq;
 
 namespace UnityEngine.EventSystems
@@ -51,6 +51,19 @@ namespace UnityEngine.EventSystems
             if (selected != null)
                 foreach (ISelectHandler handler in selected.GetComponents<ISelectHandler>())
                     handler.OnSelect(new BaseEventData(this));
+        }
+
+        /// <summary>The input module's part of a mouse click: the pointer enters the object,
+        /// clicks it and leaves it.</summary>
+        internal static void Click(GameObject target)
+        {
+            var pointer = new PointerEventData(current);
+            foreach (IPointerEnterHandler handler in target.GetComponents<IPointerEnterHandler>())
+                handler.OnPointerEnter(pointer);
+            foreach (IPointerClickHandler handler in target.GetComponents<IPointerClickHandler>())
+                handler.OnPointerClick(pointer);
+            foreach (IPointerExitHandler handler in target.GetComponents<IPointerExitHandler>())
+                handler.OnPointerExit(pointer);
         }
 
         private void Update()
