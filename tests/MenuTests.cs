@@ -238,10 +238,15 @@ namespace Tests
         public void SettingsChangedInTheMenuAreThereWhenOpenedAgain()
         {
             Begin();
-            Keys(DownArrow, Return, LeftArrow);
+            // The keys move only the panel: Down past its end, then Return toggles FullScreen.
+            Keys(DownArrow, Return, LeftArrow, DownArrow, DownArrow, DownArrow, DownArrow, DownArrow, Return);
             Assert.True(Settings.instance.settingsGO.activeSelf);
-            Keys(Escape);
+            Assert.False(Settings.instance.fullScreenToggle.isOn);
+            Assert.True(Button("Settings")._isSelected);
+            Assert.Null(Find<Credits>());
+            Go(Escape);
             Assert.False(Settings.instance.settingsGO.activeSelf);
+            Assert.Equal("MainMenu", Scene);
             // Through the player menu and back, so MainMenu loads again.
             Keys(UpArrow);
             Go(Return);
@@ -251,6 +256,7 @@ namespace Tests
             Assert.True(settings.settingsGO.activeSelf);
             Assert.Equal(0.9f, settings.masterVolumeSlider.value, 3);
             Assert.Equal(0.8f, settings.musicVolumeSlider.value, 3);
+            Assert.False(settings.fullScreenToggle.isOn);
             Assert.Equal(20 * Mathf.Log10(0.9f), Db(settings.audioMixer, "MasterVolume"), 3);
         }
 
@@ -394,8 +400,10 @@ namespace Tests
             Begin();
             Keys(DownArrow, DownArrow, Return);
             Credits credits = Find<Credits>();
-            Keys(Escape);
+            // The title menu behind the credits takes no keys.
+            Keys(DownArrow, Return, Escape);
             Assert.False(credits.gameObject.activeSelf);
+            Assert.False(EngineHost.QuitRequested);
         }
 
         [Fact]
