@@ -33,15 +33,14 @@ public class ChangeSkin : MonoBehaviour
 
     public void RollColor()
     {
-        // Rolls over the longer list, so the shorter one must hold at least as many materials or
-        // the cast indexes out of range.
+        // Rolls over the shorter list, so the index is in range for both.
         if(_hamsterMaterials.Length >= _dragsterMaterials.Length)
         {
-            colorRolled = Random.Range(0, _hamsterMaterials.Length);
+            colorRolled = Random.Range(0, _dragsterMaterials.Length);
         }
         else if(_dragsterMaterials.Length > _hamsterMaterials.Length)
         {
-            colorRolled = Random.Range(0, _dragsterMaterials.Length);
+            colorRolled = Random.Range(0, _hamsterMaterials.Length);
         }
         
 

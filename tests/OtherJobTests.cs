@@ -199,6 +199,8 @@ namespace Tests
             SkinnedMeshRenderer hamster = null;
             MeshRenderer[] dragster = null;
             Material chassis = Game.Material("Chassis");
+            // One hamster skin more than there are dragster skins.
+            EngineHost.RegisterAsset("Skins/Hamster/Zebra", Game.Material("HamsterZebra"));
             EngineHost.Build(() =>
             {
                 skin = Add<ChangeSkin>(Obj("Character"));
@@ -208,9 +210,11 @@ namespace Tests
             });
             EngineHost.Frame();
 
-            skin.RollColor();
-
-            Assert.All(dragster.Skip(1), r => Assert.Equal(hamster.sharedMaterial.name.Replace("Hamster", "Dragster"), r.sharedMaterial.name));
+            for (int i = 0; i < 8; i++)
+            {
+                skin.RollColor();
+                Assert.All(dragster.Skip(1), r => Assert.Equal(hamster.sharedMaterial.name.Replace("Hamster", "Dragster"), r.sharedMaterial.name));
+            }
             Assert.Same(chassis, dragster[0].sharedMaterial);
         }
 
