@@ -3,6 +3,7 @@ using UnityEngine;
 public class Holdable : MonoBehaviour
 {
     private Transform _originalParent;
+    private bool _held;
 
     public RectTransform _holdable;
 
@@ -12,9 +13,10 @@ public class Holdable : MonoBehaviour
     /// </summary>
     public virtual void Hold(RectTransform holder)
     {
-        // The original parent is remembered for Release. Holding twice without a release
-        // overwrites it with the first holder's parent.
-        _originalParent = _holdable.parent;
+        // The original parent is remembered for Release, on the first hold only.
+        if (!_held)
+            _originalParent = _holdable.parent;
+        _held = true;
         _holdable.SetParent(holder.parent);
         _holdable.gameObject.SetActive(true);
 
@@ -28,6 +30,7 @@ public class Holdable : MonoBehaviour
 
     public virtual void Release()
     {
+        _held = false;
         _holdable.SetParent(_originalParent);
         _holdable.gameObject.SetActive(false);
     }

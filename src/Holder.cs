@@ -11,8 +11,8 @@ public class Holder : MonoBehaviour
     private void Awake()
     {
         _rect = GetComponent<RectTransform>();
-        // The rect is held on Awake every time. The HoldOnAwake flag is never read here.
-        _holdable.Hold(_rect);
+        if (HoldOnAwake)
+            _holdable.Hold(_rect);
     }
 
 }

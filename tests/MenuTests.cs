@@ -221,7 +221,9 @@ namespace Tests
                 slot = Scenes.Obj("Slot", Scenes.Obj("Screen").transform).AddComponent<RectTransform>();
                 slot.anchorMin = new Vector2(0.2f, 0.3f);
                 slot.sizeDelta = new Vector2(50, 60);
-                Scenes.Add<Holder>(slot.gameObject, h => h._holdable = holdable);
+                Scenes.Add<Holder>(slot.gameObject, h => { h._holdable = holdable; h.HoldOnAwake = true; });
+                // A holder that is not to hold on awake leaves the holdable where it is.
+                Scenes.Add<Holder>(Scenes.Obj("Spare", Scenes.Obj("Other").transform), h => h._holdable = holdable);
             });
             EngineHost.Frame();
             Assert.True(orphan == null);
