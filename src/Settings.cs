@@ -29,6 +29,8 @@ public class Settings : MonoBehaviour
 	
 	private void Awake()
 	{
+		// A copy made when the scene loads again removes itself, so one panel persists.
+		if (instance != null) { Destroy(gameObject); return; }
 		instance = this;
 	
 		DontDestroyOnLoad(gameObject);

@@ -254,7 +254,8 @@ namespace Tests
             Go(Return);
             Go(Escape);
             Keys(DownArrow, Return);
-            Settings settings = Settings.instance;
+            Settings settings = Assert.Single(Object.FindObjectsOfType<Settings>());
+            Assert.Same(settings, Settings.instance);
             Assert.True(settings.settingsGO.activeSelf);
             Assert.Equal(0.9f, settings.masterVolumeSlider.value, 3);
             Assert.Equal(0.8f, settings.musicVolumeSlider.value, 3);
