@@ -73,7 +73,7 @@ public class TransitionManager : MonoBehaviour
             yield return null;
         }
 
-        color.a = 1;
+        color.a = 0;
         _transitionImage.color = color;
         _inTransition = false;
     }

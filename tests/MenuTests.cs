@@ -382,7 +382,8 @@ namespace Tests
             Image fade = TransitionManager._instance._transitionImage;
             int leaving = 0;
             TransitionManager._instance.OnSceneIsGoingToChange.AddListener(() => leaving++);
-            Assert.Equal(1, fade.color.a);
+            // The fade's alpha is how much the image hides the scene.
+            Assert.Equal(0, fade.color.a);
             Keys(Return);
             EngineHost.Run(0.25f);
             Assert.InRange(fade.color.a, 0.3f, 0.7f);
@@ -390,7 +391,7 @@ namespace Tests
             EngineHost.Run(0.3f);
             Assert.Equal(("CharacterSelection", 1), (Scene, leaving));
             EngineHost.Run(1);
-            Assert.Equal(1, fade.color.a);
+            Assert.Equal(0, fade.color.a);
             Go(Escape);
             Assert.Equal("MainMenu", Scene);
             Assert.Same(theme, Assert.Single(Object.FindObjectsOfType<MenuTheme>()));
