@@ -56,8 +56,7 @@ public class KeyboardNavigation : MonoBehaviour
         {
             _buttons[i].OnSelected.AddListener(Selection);
         }
-        // Only the button's look is set here. currentSelection stays 0 even when _initialButtons
-        // is not 0.
+        // Selecting the button raises OnSelected, whose listener above moves currentSelection to it.
         _buttons[_initialButtons].SetSelected(true);
     }
 
