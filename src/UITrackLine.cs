@@ -13,23 +13,23 @@ public class UITrackLine : MonoBehaviour
 
     public void UpdateTrackLine(float[] trackPositions)
     {
-        float position, value;
-        int position2;
+        float value;
+        int playersBehind;
         for (int i = 0; i < _players.Length; i++)
         {
-            position2 = 0;
+            playersBehind = 0;
             for (int j = 0; j < _players.Length; j++)
             {
-                // Counts players strictly ahead; tied players share a sibling index. The leader
-                // gets index 0.
+                // Positions read 1 at the start and 0 at the finish, so this counts players strictly
+                // behind; tied players share a sibling index. The leader gets the last index.
                 if (trackPositions[i] < trackPositions[j])
-                    position2++;
+                    playersBehind++;
             }
             // Maps progress 0..1 from the top to the bottom of the line: with height 400, 0.25
             // gives 100.
             value = -trackPositions[i] * _trackLine.rect.height + _trackLine.rect.height * 0.5f;
             _players[i].anchoredPosition = new Vector2(_players[i].anchoredPosition.x, value);
-            _players[i].SetSiblingIndex(position2);
+            _players[i].SetSiblingIndex(playersBehind);
         }
     }
 }
