@@ -83,7 +83,7 @@ public struct BezierPoint
 
     public override bool Equals(object obj)
     {
-        if ((object)obj == null)
+        if (obj == null)
             return false;
 
         // An object of another type throws InvalidCastException here.

@@ -135,7 +135,7 @@ public class MenuTrackSelection : MonoBehaviour
         {
 
             // Selecting one button turns off every other one, so exactly one track stays selected.
-            if (_trackButtons[i] != (UI_TrackButton)button)
+            if (_trackButtons[i] != button)
             {
                 _trackButtons[i].SetSelected(false);
                 _trackButtons[i].OnExit.Invoke();
